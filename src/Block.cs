@@ -40,13 +40,13 @@ public class Block : MonoBehaviour
         snowHeight = Vector2.Distance(topLeft.position, bottomRight.position);
     }
 
-    void Start()
+    protected void Start()
     {
         if (GameManager.instance.currentLevelSettings.Rain)
             OnRain();
     }
 
-    public void OnRain()
+    public virtual void OnRain()
     {
 
     }
