@@ -64,6 +64,7 @@ public class GameManager : MonoBehaviour
             currentLevelSettings = arrLevelSettings[currentLevel - 1];       //The level settungs
             currentMoney = currentLevelSettings.InitMoney;                                      //How much money player have in the beginning.
             weatherTimeLeft = currentLevelSettings.WeatherTime;                                 //Weather time
+            Time.timeScale = 1;                                                                 //A won level stopped the time
             // Lives are the Human-tagged objects present when the scene loads.
             life = GameObject.FindGameObjectsWithTag("Human").Length;                           //Each human is one life
             UIManager.instance.SetLevelText(currentLevel);
