@@ -58,7 +58,8 @@ namespace UnityEngine
 
         internal static Collider2D ColliderAt(Vector2 point)
         {
-            return Colliders().LastOrDefault(c => Apart(c.bounds, new Bounds(point, new Vector3()), 0) <= 0 && Apart(c.bounds, new Bounds(point, new Vector3()), 1) <= 0);
+            var spot = new Bounds(point, new Vector3());
+            return Colliders().LastOrDefault(c => Apart(c.bounds, spot, 0) <= 0 && Apart(c.bounds, spot, 1) <= 0);
         }
 
         // Dynamic bodies fall and move along y, then x, stopping against solid colliders;
@@ -70,11 +71,15 @@ namespace UnityEngine
             var box = solid.Select(c => c.bounds).ToArray();
             foreach (var body in Player.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
             {
+                int own = solid.FindIndex(c => ReferenceEquals(c.gameObject, body.gameObject));
                 if (body.bodyType == RigidbodyType2D.Kinematic)
+                {
                     body.transform.position += (Vector3)(body.velocity * dt);
+                    if (own >= 0)
+                        box[own] = solid[own].bounds;
+                }
                 if (body.bodyType != RigidbodyType2D.Dynamic)
                     continue;
-                int own = solid.FindIndex(c => ReferenceEquals(c.gameObject, body.gameObject));
                 var velocity = body.velocity + new Vector2(0, gravity * dt);
                 if (Move(body.transform, solid, box, own, 1, velocity.y * dt))
                     velocity.y = 0;
@@ -82,8 +87,6 @@ namespace UnityEngine
                     velocity.x = 0;
                 body.velocity = velocity;
             }
-            for (int i = 0; i < solid.Count; i++)
-                box[i] = solid[i].bounds;
 
             var dynamic = solid.Select(c => c.GetComponent<Rigidbody2D>()?.bodyType == RigidbodyType2D.Dynamic).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
