@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour
     {
         // NextLevel loads by build index, not by name. For example, level 2 with five settings
         // entries loads build index 3.
-        if (currentLevel + 1 < arrLevelSettings.Length)
+        if (currentLevel + 1 <= arrLevelSettings.Length)
         {
             SceneManager.LoadScene(currentLevel + 1);
         }

@@ -42,9 +42,10 @@ public class JobTests
     }
 
     [Fact]
-    public void NextAtTheLastLevelItCanReachStays()
+    public void NextReachesTheLastLevelAndStaysThere()
     {
-        Assert.StartsWith("== 3 ==", Play("3", "click Next"));
+        Assert.StartsWith("== 4 ==", Play("3", "click Next"));
+        Assert.StartsWith("== 4 ==", Do("click Next"));
     }
 
     [Fact]
@@ -239,7 +240,7 @@ public class JobTests
     public void ClickingTheBoxItemCreatesABoxAtThePointer()
     {
         Assert.Contains("box (70,450)", Play("1", "click Box"));
-        Assert.Equal(-10, GameObject.Find("box(Clone)").transform.position.z);
+        Assert.Equal(0, GameObject.Find("box(Clone)").transform.position.z);
     }
 
     [Fact]
