@@ -50,8 +50,8 @@ public class BlockDraggable : MonoBehaviour
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             // The block moves by the mouse's world-space change since the last frame, so the point
             // where it was grabbed stays under the cursor.
-            Vector3 lastMousWolrdPos = Camera.main.ScreenToWorldPoint(lastMousePos);
-            Vector3 diff = mousePos - lastMousWolrdPos;
+            Vector3 lastMouseWorldPos = Camera.main.ScreenToWorldPoint(lastMousePos);
+            Vector3 diff = mousePos - lastMouseWorldPos;
 
             Vector3 newPos = transform.position + new Vector3(diff.x, diff.y, 0);
 
