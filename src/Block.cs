@@ -79,23 +79,23 @@ public class Block : MonoBehaviour
             // the other, so it covers the block plus a layer above it.
             if (Mathf.Min(bottomRight.position.y, topLeft.position.y) == bottomRight.position.y)
             {
-                // 8 << 5 is 256, the mask that selects layer 8 only.
-                snowballHolding = Physics2D.OverlapAreaAll(bottomRight.position, new Vector2(topLeft.position.x, topLeft.position.y + snowHeight), 8 << 5).Length;
+                // 1 << 8 is 256, the mask that selects layer 8 only.
+                snowballHolding = Physics2D.OverlapAreaAll(bottomRight.position, new Vector2(topLeft.position.x, topLeft.position.y + snowHeight), 1 << 8).Length;
             }
             else
             {
-                snowballHolding = Physics2D.OverlapAreaAll(topLeft.position, new Vector2(bottomRight.position.x, bottomRight.position.y + snowHeight), 8 << 5).Length;
+                snowballHolding = Physics2D.OverlapAreaAll(topLeft.position, new Vector2(bottomRight.position.x, bottomRight.position.y + snowHeight), 1 << 8).Length;
             }
         }
         else if (Mathf.Min(bottomLeft.position.y, bottomRight.position.y) == bottomRight.position.y)
         {
             if (Mathf.Min(bottomLeft.position.y, topRight.position.y) == bottomLeft.position.y)
             {
-                snowballHolding = Physics2D.OverlapAreaAll(bottomLeft.position, new Vector2(topRight.position.x, topRight.position.y + snowHeight), 8 << 5).Length;
+                snowballHolding = Physics2D.OverlapAreaAll(bottomLeft.position, new Vector2(topRight.position.x, topRight.position.y + snowHeight), 1 << 8).Length;
             }
             else
             {
-                snowballHolding = Physics2D.OverlapAreaAll(topRight.position, new Vector2(bottomLeft.position.x, bottomLeft.position.y + snowHeight), 8 << 5).Length;
+                snowballHolding = Physics2D.OverlapAreaAll(topRight.position, new Vector2(bottomLeft.position.x, bottomLeft.position.y + snowHeight), 1 << 8).Length;
             }
         }
 
