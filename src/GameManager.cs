@@ -17,7 +17,7 @@ public class GameManager : MonoBehaviour
     //You can also get a LevelSettings array in many ways rather than reference in Unity editor
     [SerializeField]
     private LevelSettings[] arrLevelSettings;
-    #region Propeties
+    #region Properties
 
     public GameObject ranningAnimationImage;
     public int currentLevel { get; private set; }

@@ -47,7 +47,7 @@ public class LevelSettings
     [SerializeField]
     private int woodCubePrice;
     #endregion
-    #region Propeties
+    #region Properties
     public int Level
     {
         get { return level; }
